@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using EddsXNAPatternsV2;
 using System;
-using EddsXNAPatternsV2.PhysicsHelpers;
 
 namespace VelsaTix
 {

@@ -12,7 +12,8 @@ namespace VelsaTix
         PositiveY,
         NegativeY,
         PositiveZ,
-        NegativeZ
+        NegativeZ,
+        CentreCube
     }
 
     public enum CD_Direction

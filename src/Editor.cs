@@ -1,9 +1,7 @@
-using EddsXNAUtils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using AppStateNames = EddsXNAFramework.EddsXNAFramework.ApplicationStateNames;
 
 namespace VelsaTix
 {

@@ -901,7 +901,7 @@ namespace VelsaTix
             UIWindows.SetWindowWithFocus(UIWindowsNames.ConfirmChoice);
 
             // and then command the open window command
-            UIConfirmChoicesWindow confirmChoicesWindow = UIWindows.Win_ConfirmChoice;
+            UIConfirmChoiceWindow confirmChoicesWindow = UIWindows.Win_ConfirmChoice;
 
             confirmChoicesWindow.OpenConfirmWindow(confirm_type);
         }

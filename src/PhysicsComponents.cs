@@ -26,24 +26,24 @@ public struct CanvasUndoRecord {
     }
     public bool OldVoxel_IsFull {
         // Both flag tests assume that the flag values are non-zero bits.
-        get => (infoFlags & CanvasUndoRecordFlags.OldVoxel_IsFull) > 0;
+        get => (infoFlags & CanvasUndoRecordFlags.oldVoxel_isFull) > 0;
         set {
             if (value)
-                infoFlags |= CanvasUndoRecordFlags.OldVoxel_IsFull;
+                infoFlags |= CanvasUndoRecordFlags.oldVoxel_isFull;
             else
-                infoFlags &= ~CanvasUndoRecordFlags.OldVoxel_IsFull;
+                infoFlags &= ~CanvasUndoRecordFlags.oldVoxel_isFull;
         }
     }
     public bool NewVoxel_IsEmpty {
         get => !NewVoxel_IsFull;
     }
     public bool NewVoxel_IsFull {
-        get => (infoFlags & CanvasUndoRecordFlags.NewVoxel_IsFull) > 0;
+        get => (infoFlags & CanvasUndoRecordFlags.newVoxel_isFull) > 0;
         set {
             if (value)
-                infoFlags |= CanvasUndoRecordFlags.NewVoxel_IsFull;
+                infoFlags |= CanvasUndoRecordFlags.newVoxel_isFull;
             else
-                infoFlags &= ~CanvasUndoRecordFlags.NewVoxel_IsFull;
+                infoFlags &= ~CanvasUndoRecordFlags.newVoxel_isFull;
         }
     }
     public bool IsRecordEmpty {

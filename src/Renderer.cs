@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using EddsXNAPatternsV2; // GenerateRandom
-using EddsXNAPatternsV4; // TextOverlay
-using EddsXNAPatternsV4.MenuTextbox;
 
 namespace VelsaTix {
     /// <summary>

@@ -1,5 +1,3 @@
-using EddsXNAPatternsV2.UserInterface;
-using EddsXNAPatternsV4.UserInput;
 
 namespace VelsaTix
 {

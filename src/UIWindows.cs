@@ -28,10 +28,10 @@ namespace VelsaTix
         static public UIWindow Win_Undo { get { return GetWindow(UIWindowsNames.Undo); } }
         static public UIWindow Win_Help { get { return GetWindow(UIWindowsNames.Help); } }
         static public UIToolsWindow Win_Tools { get { return GetWindow(UIWindowsNames.Tools) as UIToolsWindow; } }
-        static public UIWindow Win_File { get { return GetWindow(UIWindowsNames.File); } }
+        static public UIFileWindow Win_File { get { return GetWindow(UIWindowsNames.File) as UIFileWindow; } }
         static public UIConfirmChoiceWindow Win_ConfirmChoice { get { return GetWindow(UIWindowsNames.ConfirmChoice) as UIConfirmChoiceWindow; } }
-        static public UIWindow Win_Save { get { return GetWindow(UIWindowsNames.Save); } }
-        static public UIWindow Win_Load { get { return GetWindow(UIWindowsNames.Load); } }
+        static public UISaveWindow Win_Save { get { return GetWindow(UIWindowsNames.Save) as UISaveWindow; } }
+        static public UILoadWindow Win_Load { get { return GetWindow(UIWindowsNames.Load) as UILoadWindow; } }
         static public UIWindow Win_Demo { get { return GetWindow(UIWindowsNames.Demo); } }
         static public UIHelpControllerConfigWindow Win_ControllerConfig { get { return GetWindow(UIWindowsNames.ControllerConfig) as UIHelpControllerConfigWindow; } }
 

@@ -18,8 +18,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 #endregion
 
@@ -406,7 +404,7 @@ namespace VelsaTix
 
             CanvasBlockTypeNameReMap bt = EditorState.BlockType_GetBlockTypeThatIsStillLocked();
 
-            if (bt != CanvasBlockTypeNameReMap.Null)
+            if (bt != CanvasBlockTypeNameReMap.PlainBlockPattern)
             {
                 EditorState.BlockType_GetBlockTypeColourAndPattern(bt, ref vrgba, ref iPattern);
                 for (int i = 0; i < 5; i++) // add 5 locked blocks randomly to the scene if this trigger (from the test canvas) is on...
