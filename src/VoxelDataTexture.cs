@@ -158,7 +158,7 @@ namespace VelsaTix
 
         void UnsetTextures()
         {
-            graphicsDevice.VertexTextures[0] = null;
+            graphicsDevice.Textures[0] = null;
         }
 
         int ValidateBufferIndex(int i)
