@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Threading;
+using GamePadHost;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace VelsaTix.Tests
+{
+    /// <summary>
+    /// The one Game1 a test process may have, running its own loop on its own thread with the
+    /// stand-in pad added, as the pad host starts it. HOME points at a fresh folder, so save slots
+    /// and settings never touch a real user's files. Tests drive it through the pad.
+    /// </summary>
+    public sealed class GameFixture : IDisposable
+    {
+        public Game1 Game;
+        public VirtualGamePad Pad;
+        readonly Thread thread;
+        Exception failure;
+
+        public GameFixture()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+
+            thread = new Thread(() =>
+            {
+                try
+                {
+                    Game = new Game1();
+                    Pad = new VirtualGamePad(Game);
+                    Game.Components.Add(Pad);
+                    Game.Run();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            thread.Start();
+
+            // LoadContent and the first frames have run once the pad has counted frames.
+            DateTime until = DateTime.Now.AddMinutes(2);
+            while ((Pad == null || Pad.Frame < 3) && failure == null && DateTime.Now < until)
+                Thread.Sleep(50);
+            if (failure != null)
+                throw new InvalidOperationException("The game stopped while starting.", failure);
+            if (Pad == null || Pad.Frame < 3)
+                throw new TimeoutException("The game did not start.");
+        }
+
+        /// <summary>What the first press of Start on the title screen saw, before and after.</summary>
+        public UIWindowsNames TitleFocus, FocusAfterStart;
+        public int TitleCanvasVoxels, TitleTextureVoxels;
+        public uint FrameBeforeStart, FrameAfterStart;
+
+        /// <summary>
+        /// Leaves the title screen as a user does, by pressing Start, the first time it is called;
+        /// every test that needs the editor calls it, whichever runs first.
+        /// </summary>
+        public void EnterEditor()
+        {
+            if (Run(() => UIWindows.FocusWindow) != UIWindowsNames.StartWindow)
+                return;
+            TitleFocus = UIWindowsNames.StartWindow;
+            TitleCanvasVoxels = Run(() => Canvas.GetNumberOfCubesToDrawThisFrame());
+            TitleTextureVoxels = Run(() => Renderer.blockWorldRenderer.voxelDataTex.GetNumberOfVoxelToDraw());
+            FrameBeforeStart = Run(() => VelsaTixApp.GetFrameCounter());
+            Pad.Press(Buttons.Start);
+            Pad.Wait(2);
+            FocusAfterStart = Run(() => UIWindows.FocusWindow);
+            FrameAfterStart = Run(() => VelsaTixApp.GetFrameCounter());
+        }
+
+        /// <summary>Runs the function on the game's thread between frames.</summary>
+        public T Run<T>(Func<T> function)
+        {
+            return Pad.Run(function);
+        }
+
+        public void Dispose()
+        {
+            if (thread.IsAlive)
+            {
+                Pad.Run(() => { Game.Exit(); return 0; });
+                thread.Join(TimeSpan.FromSeconds(30));
+            }
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
