@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using GamePadHost;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -73,6 +75,65 @@ namespace VelsaTix.Tests
             Pad.Wait(2);
             FocusAfterStart = Run(() => UIWindows.FocusWindow);
             FrameAfterStart = Run(() => VelsaTixApp.GetFrameCounter());
+        }
+
+        /// <summary>Presses and releases a button, the given number of times.</summary>
+        public void Press(Buttons button, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+                Pad.Press(button);
+        }
+
+        /// <summary>Holds the input for the given frames, then lets one frame pass with nothing held.</summary>
+        public void Hold(PadInput input, int frames = 1)
+        {
+            Pad.Hold(input, frames);
+            Pad.Wait(1);
+        }
+
+        /// <summary>Opens a menu window with the D-pad and presses A on its item at the index.</summary>
+        public void ChooseMenuItem(Buttons openWith, int index)
+        {
+            Press(openWith);
+            Press(Buttons.DPadUp, 14);
+            Press(Buttons.DPadDown, index);
+            Press(Buttons.A);
+        }
+
+        /// <summary>
+        /// Puts the editor back as after Start: a new scene, in trial, with the editor window in
+        /// focus. Each test that changes the scene begins here.
+        /// </summary>
+        public void NewSceneInEditor()
+        {
+            EnterEditor();
+            Run(() =>
+            {
+                Guide.IsTrialMode = true;
+                EditorState.Action_CreateNewScene();
+                EditorState.Action_SetActiveBrushSnappingState(true);
+                UIWindows.SetWindowWithFocus(UIWindowsNames.Editor);
+                UIWindows.SetWindowVisibility_GotoEditorScreen();
+                return 0;
+            });
+            Pad.Wait(3);
+        }
+
+        /// <summary>The help text and the quick message showing, read without advancing its timer.</summary>
+        public string HelpText()
+        {
+            return Run(() =>
+            {
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+                Type help = typeof(EditorHelpText);
+                bool quick = (int)help.GetField("quickMessageTimer", flags).GetValue(null) > 0;
+                return (string)help.GetField(quick ? "quickMessageHelpText" : "currentHelpText", flags).GetValue(null);
+            });
+        }
+
+        public int Blocks()
+        {
+            return Run(() => Canvas.GetNumberOfCubesToDrawThisFrame());
         }
 
         /// <summary>Runs the function on the game's thread between frames.</summary>
