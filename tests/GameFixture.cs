@@ -91,10 +91,16 @@ namespace VelsaTix.Tests
             Pad.Wait(1);
         }
 
-        /// <summary>Opens a menu window with the D-pad and presses A on its item at the index.</summary>
+        /// <summary>Opens a menu window with the button and presses A on its item at the index.</summary>
         public void ChooseMenuItem(Buttons openWith, int index)
         {
             Press(openWith);
+            PickMenuItem(index);
+        }
+
+        /// <summary>In the menu window with focus, goes to the item at the index and presses A.</summary>
+        public void PickMenuItem(int index)
+        {
             Press(Buttons.DPadUp, 14);
             Press(Buttons.DPadDown, index);
             Press(Buttons.A);
