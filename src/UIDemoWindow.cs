@@ -60,6 +60,9 @@ namespace VelsaTix
             {
                 if (UserInput.UI_ButtonPressed_Start())
                 {
+                    // The play camera stops here, so it can't take a pickup put back below in the
+                    // frames before the editor window sets its camera.
+                    EditorState.Action_SetSceneCameraState(EditorStateCameraMode.Editor);
                     // Actions made in game mode are undone before leaving, so the editor gets back
                     // the scene as it was before the demo.
                     if (EditorState.Game_AreUndosForGameModeRequired())
