@@ -145,7 +145,7 @@ namespace VelsaTix
         void UpdateTextureData(int iBuffer)
         {
             iBuffer = ValidateBufferIndex(iBuffer);
-            // The vertex texture slot is cleared before SetData, because a texture still bound to
+            // The data texture's slot is cleared before SetData, because a texture still bound to
             // the device cannot be written.
             UnsetTextures();
 

@@ -110,6 +110,11 @@ namespace VelsaTix.Tests
                 SceneCamera.Callback_IsCloseToCubeType(1, 1, 1, CanvasBlockTypeNameReMap.Health_Drain);
                 UIWindowsNames second = UIWindows.FocusWindow;
 
+                // The unlock was saved with the settings.
+                EditorState.ClearBlockUnlockState();
+                EditorState.LoadAndSave_LoadUserAndGameSettings();
+                open &= EditorState.BlockType_IsBlockUnlocked(CanvasBlockTypeNameReMap.Health_Drain);
+
                 SceneCamera.canReactToSpecialCubes = false;
                 EditorState.ClearBlockUnlockState();
                 EditorState.LoadAndSave_SaveUserAndGameSettings();
