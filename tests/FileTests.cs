@@ -193,7 +193,7 @@ namespace VelsaTix.Tests
             string home = Path.Combine(Path.GetTempPath(), "game-exit-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             string script =
-                "dotnet GamePadHost.dll & game=$!; sleep 10; " +
+                "dotnet GamePadHost.dll & game=$!; sleep 20; " +
                 "for k in Return Return Up Up Up Up Up Down Down Down Down z z; do xdotool keydown $k; sleep 0.2; xdotool keyup $k; sleep 0.3; done; " +
                 "wait $game";
             ProcessStartInfo start = new ProcessStartInfo("xvfb-run");
