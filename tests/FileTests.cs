@@ -36,13 +36,6 @@ namespace VelsaTix.Tests
             }
         }
 
-        static void WriteFile(string name, byte[] data)
-        {
-            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-            using (Stream s = store.OpenFile(name, FileMode.Create))
-                s.Write(data, 0, data.Length);
-        }
-
         EditorActiveFile FileInUse()
         {
             return game.Run(() => (EditorActiveFile)typeof(EditorState).GetField("currentfileInUse", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));

@@ -137,6 +137,15 @@ namespace VelsaTix.Tests
             });
         }
 
+        /// <summary>Adds a block of the type, in the colour and pattern that mark it; game thread only.</summary>
+        public static void Place(CanvasBlockTypeNameReMap type, int x, int y, int z)
+        {
+            Microsoft.Xna.Framework.Vector4 colour = new Microsoft.Xna.Framework.Vector4();
+            int pattern = 0;
+            EditorState.BlockType_GetBlockTypeColourAndPattern(type, ref colour, ref pattern);
+            Canvas.AddVoxel(x, y, z, colour, pattern);
+        }
+
         public int Blocks()
         {
             return Run(() => Canvas.GetNumberOfCubesToDrawThisFrame());

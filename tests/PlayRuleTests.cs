@@ -15,14 +15,6 @@ namespace VelsaTix.Tests
             this.game = game;
         }
 
-        static void Place(CanvasBlockTypeNameReMap type, int x, int y, int z)
-        {
-            Vector4 colour = new Vector4();
-            int pattern = 0;
-            EditorState.BlockType_GetBlockTypeColourAndPattern(type, ref colour, ref pattern);
-            Canvas.AddVoxel(x, y, z, colour, pattern);
-        }
-
         [Fact]
         public void ABodyInsideABlockIsPushedOutTheShortestWay()
         {
@@ -57,8 +49,8 @@ namespace VelsaTix.Tests
                 foreach (CanvasBlockTypeNameReMap type in new[] { CanvasBlockTypeNameReMap.Health_Increase, CanvasBlockTypeNameReMap.Health_Drain, CanvasBlockTypeNameReMap.Score_LargeIncrease })
                     EditorState.BlockType_UnlockBlock(type);
 
-                Place(CanvasBlockTypeNameReMap.Score_SmallIncrease, 1, 1, 1);
-                Place(CanvasBlockTypeNameReMap.Score_LargeIncrease, 2, 1, 1);
+                GameFixture.Place(CanvasBlockTypeNameReMap.Score_SmallIncrease, 1, 1, 1);
+                GameFixture.Place(CanvasBlockTypeNameReMap.Score_LargeIncrease, 2, 1, 1);
                 SceneCamera.Callback_IsDirectlyOverCubeType(1, 1, 1, CanvasBlockTypeNameReMap.Score_SmallIncrease);
                 SceneCamera.Callback_IsCloseToCubeType(2, 1, 1, CanvasBlockTypeNameReMap.Score_LargeIncrease);
                 int score = EditorState.Game_GetScoreForDisplayOnly();
@@ -67,7 +59,7 @@ namespace VelsaTix.Tests
                 for (int i = 0; i < 20; i++)
                     SceneCamera.Callback_IsCloseToCubeType(3, 1, 1, CanvasBlockTypeNameReMap.Health_Drain);
                 int drained = EditorState.Game_GetHealth();
-                Place(CanvasBlockTypeNameReMap.Health_Increase, 4, 1, 1);
+                GameFixture.Place(CanvasBlockTypeNameReMap.Health_Increase, 4, 1, 1);
                 SceneCamera.Callback_IsCloseToCubeType(4, 1, 1, CanvasBlockTypeNameReMap.Health_Increase);
                 int healed = EditorState.Game_GetHealth();
 
@@ -78,7 +70,7 @@ namespace VelsaTix.Tests
                 float onTrampoline = SceneCamera.simSpeed.Y;
 
                 SceneCamera.canReactToSpecialCubes = false;
-                Place(CanvasBlockTypeNameReMap.Score_SmallIncrease, 6, 1, 1);
+                GameFixture.Place(CanvasBlockTypeNameReMap.Score_SmallIncrease, 6, 1, 1);
                 SceneCamera.Callback_IsDirectlyOverCubeType(6, 1, 1, CanvasBlockTypeNameReMap.Score_SmallIncrease);
                 bool ignoredInEditor = EditorState.Game_GetScoreForDisplayOnly() == score && !Canvas.IsSpaceEmpty(6, 1, 1);
 

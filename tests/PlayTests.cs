@@ -31,14 +31,6 @@ namespace VelsaTix.Tests
             game.Run(() => { Canvas.AddVoxels(40, 0, 10, 60, 0, 45, Vector4.One, 0); return 0; });
         }
 
-        static void Place(CanvasBlockTypeNameReMap type, int x, int y, int z)
-        {
-            Vector4 colour = new Vector4();
-            int pattern = 0;
-            EditorState.BlockType_GetBlockTypeColourAndPattern(type, ref colour, ref pattern);
-            Canvas.AddVoxel(x, y, z, colour, pattern);
-        }
-
         Vector3 Position()
         {
             return game.Run(() => SceneCamera.GetPosition());
@@ -115,8 +107,8 @@ namespace VelsaTix.Tests
             BuildFloor();
             game.Run(() =>
             {
-                Place(CanvasBlockTypeNameReMap.Score_SmallIncrease, 50, 1, 20);
-                Place(CanvasBlockTypeNameReMap.Score_LargeIncrease, 50, 1, 22);
+                GameFixture.Place(CanvasBlockTypeNameReMap.Score_SmallIncrease, 50, 1, 20);
+                GameFixture.Place(CanvasBlockTypeNameReMap.Score_LargeIncrease, 50, 1, 22);
                 return 0;
             });
             int blocks = game.Blocks();

@@ -47,13 +47,8 @@ namespace EddsXNAPatternsV2.GarbageFree
         public void SetTimer(int packedTime)
         {
             Begin();
-            int minutes = packedTime / 10000;
-            int minuteDigits = 1;
-            for (int m = minutes; m >= 10; m /= 10)
-                minuteDigits++;
-            for (int i = minuteDigits + 6; i < digits; i++)
-                strbuild.Append(' ');
-            AppendNumber(minutes, minuteDigits, '0');
+            // The minutes take whatever the six characters of ":ss.hh" leave of the field.
+            AppendNumber(packedTime / 10000, digits - 6, ' ');
             strbuild.Append(':');
             AppendNumber((packedTime / 100) % 100, 2, '0');
             strbuild.Append('.');

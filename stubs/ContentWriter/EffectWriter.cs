@@ -91,12 +91,10 @@ namespace ContentWriter
                 w.Write(s.BufferName);
                 w.Write((short)(Registers(effect, s) * 16));
                 w.Write(s.Uniforms.Length);
-                int offset = 0;
-                foreach (string u in s.Uniforms)
+                foreach (var (u, register) in Layout(effect, s))
                 {
                     w.Write(names.IndexOf(u));
-                    w.Write((ushort)(offset * 16));
-                    offset += effect.Parameters[names.IndexOf(u)].RegisterCount;
+                    w.Write((ushort)(register * 16));
                 }
             }
 
@@ -169,6 +167,20 @@ namespace ContentWriter
             xnb.Save(path);
         }
 
+        /// <summary>
+        /// Each uniform of the shader with its first register, in buffer order; the buffer
+        /// description and the GLSL defines both come from here, so they agree.
+        /// </summary>
+        static IEnumerable<(string Name, int Register)> Layout(EffectDefinition effect, Shader s)
+        {
+            int register = 0;
+            foreach (string u in s.Uniforms)
+            {
+                yield return (u, register);
+                register += effect.Parameters.First(p => p.Name == u).RegisterCount;
+            }
+        }
+
         static int Registers(EffectDefinition effect, Shader s)
         {
             return s.Uniforms.Sum(u => effect.Parameters.First(p => p.Name == u).RegisterCount);
@@ -204,12 +216,8 @@ namespace ContentWriter
             if (s.Uniforms.Length > 0)
             {
                 sb.Append("uniform vec4 ").Append(s.BufferName).Append('[').Append(Registers(effect, s)).Append("];\n");
-                int offset = 0;
-                foreach (string u in s.Uniforms)
-                {
-                    sb.Append("#define ").Append(u).Append(' ').Append(offset).Append('\n');
-                    offset += effect.Parameters.First(p => p.Name == u).RegisterCount;
-                }
+                foreach (var (u, register) in Layout(effect, s))
+                    sb.Append("#define ").Append(u).Append(' ').Append(register).Append('\n');
             }
             if (s.IsVertex)
             {
