@@ -336,7 +336,7 @@ namespace VelsaTix
             // CopyBufferToTextureJustBeforeDraw.
             RenderCubeEffect.Parameters["CubeDataTexture"].SetValue(voxelDataTex.GetCurrentTexture());
             RenderCubeEffect.Parameters["eyePosition"].SetValue(eyePosition);
-            RenderCubeEffect.Parameters["eyeDirection"].SetValue(eyePosition);
+            RenderCubeEffect.Parameters["eyeDirection"].SetValue(eyeDirection);
 
             RenderCubeEffect.Parameters["DirLight0Direction"].SetValue(Renderer.KeyLightDirection);
             RenderCubeEffect.Parameters["DirLight0SpecularColor"].SetValue(Renderer.GetLight_KeySpecularColour());

@@ -935,7 +935,7 @@ namespace VelsaTix
 
             UIFileWindow fileWindow = UIWindows.Win_File;
 
-            fileWindow.isVisible = true;
+            fileWindow.isVisible = false;
         }
 
         public static void Action_SetFocusToEditorWindowAndCloseLoadWindow()

@@ -108,9 +108,8 @@ namespace VelsaTix
 
                 if (!IsThereEnoughSpace(isoFile))
                 {
-                    // This is the only false return. A save that throws partway still returns
-                    // true, and the file may be left truncated, because FileMode.Create already
-                    // emptied it.
+                    // A save that throws partway or fails its header check also returns false; the
+                    // file may then be left truncated, because FileMode.Create already emptied it.
                     return false;
                 }
 
@@ -125,12 +124,15 @@ namespace VelsaTix
                     else
                     {
                         // Writes nothing past the header check if the count is negative or above
-                        // SafeMaxNumCubes. The file is then left empty, yet this still returns
-                        // true.
+                        // SafeMaxNumCubes. The file is then left empty, and this returns false.
                         if (LoadAndSavePart_SaveFileInfo(fileStream, Canvas.GetNumberOfCubesToDrawThisFrame()))
                         {
                             EditorState.LoadAndSavePart_SavePalette(fileStream);
                             Canvas.LoadSave_SaveCubes(fileStream);
+                        }
+                        else
+                        {
+                            return false;
                         }
                     }
                 }
@@ -139,6 +141,7 @@ namespace VelsaTix
             catch (System.Exception)
             {
                 // Some sort of exceptions occasionally happens when accessing the file system. Eat it and move on, as we prefer the prototype not to crash during a file load/save.
+                return false;
             }
             finally
             {
@@ -226,9 +229,9 @@ namespace VelsaTix
 
         public static bool IsThereEnoughSpace(IsolatedStorageFile isoFile)
         {
-            // Worst case is SafeMaxNumCubes at 6 bytes each plus the 304-byte header and swatches:
-            // 1,200,000 + 304 = 1,200,304 bytes.
-            long spaceNeeded = (200000 * 6) + 304; // 200,000 (* 6 bytes) + header, palette & user settings;
+            // Worst case is SafeMaxNumCubes at 8 bytes each plus the 304-byte header and swatches:
+            // 1,600,000 + 304 = 1,600,304 bytes.
+            long spaceNeeded = (200000 * 8) + 304; // 200,000 (* 8 bytes) + header, palette & user settings;
 
             return IsThereEnoughSpace(isoFile, spaceNeeded);
         }
@@ -239,7 +242,7 @@ namespace VelsaTix
 
             long availableStorage = isoFile.AvailableFreeSpace;
 
-            // For a full scene: 1,200,304 + 76,800 = 1,277,104 bytes must be free, or the save is
+            // For a full scene: 1,600,304 + 76,800 = 1,677,104 bytes must be free, or the save is
             // refused.
             long totalSpaceNeeded = spaceNeeded + extraSafetyMargin;
 

@@ -118,7 +118,8 @@ namespace VelsaTix
                     {
                         // A only acts on quit and close. For every other confirm type, A just
                         // closes the window, the same as B.
-                        if (confirmType == ConfirmChoiceWindowType.SureYouWant_Quit)
+                        if (confirmType == ConfirmChoiceWindowType.SureYouWant_Quit ||
+                            confirmType == ConfirmChoiceWindowType.ProgressNotSaved_SureYouWant_Quit)
                         {
                             EditorState.Action_RequestExitProgramAndCleanUp();
                         }

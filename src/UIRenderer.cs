@@ -1657,6 +1657,7 @@ namespace VelsaTix
 
             // Draw text.
             spriteBatch.DrawString(uiFontSmall, line1, new Vector2(win.ClientAreaTopLeft.X, posY + firstLineOffsetY + textOffsetX), text_color);
+            spriteBatch.DrawString(uiFontSmall, line2, new Vector2(win.ClientAreaTopLeft.X, posY + firstLineOffsetY + textOffsetX + oneLineDrop), text_color);
 
             // Draw buttons
             if (drawYesNo)
@@ -1712,8 +1713,8 @@ namespace VelsaTix
         {
             Color col = ColourScheme.GetColour_Color(ColorSchemeNames.UIButtonSelected);
             Rectangle rect = UIWidgets.Get(UIWidgetsNames.ColorPickerCircle);
-            // Uses the full glyph width (not half) for x, and half the height for y.
-            Vector2 pos = new Vector2(ScreenWidth / 2 - rect.Width, ScreenHeight / 2 - rect.Height / 2);
+            // Centred on the screen: half the glyph's width and height back from the centre.
+            Vector2 pos = new Vector2(ScreenWidth / 2 - rect.Width / 2, ScreenHeight / 2 - rect.Height / 2);
 
             spriteBatch.Begin();
             spriteBatch.Draw(uiWidgetsTex, pos, rect, col);

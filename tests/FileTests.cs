@@ -72,6 +72,43 @@ namespace VelsaTix.Tests
         }
 
         [Fact]
+        public void ASaveThatCannotWriteShowsTheWarningInsteadOfClosingAsSaved()
+        {
+            game.NewSceneInEditor();
+            Paint(1);
+            // A folder where slot 1's file would go: opening the file to write throws.
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                store.CreateDirectory("MoScene1");
+            try
+            {
+                game.ChooseMenuItem(Buttons.Start, SaveAs);
+                game.PickMenuItem(0);
+                Assert.Equal(UIWindowsNames.ConfirmChoice, game.Run(() => UIWindows.FocusWindow));
+                Assert.False(game.Run(() => UIWindows.Win_Save.isVisible));
+                game.Press(Buttons.B);
+                Assert.Equal(UIWindowsNames.Editor, game.Run(() => UIWindows.FocusWindow));
+            }
+            finally
+            {
+                using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                    store.DeleteDirectory("MoScene1");
+            }
+        }
+
+        [Fact]
+        public void CloseFileWindowHidesItAndGivesTheEditorFocus()
+        {
+            game.NewSceneInEditor();
+            var after = game.Run(() =>
+            {
+                EditorState.Action_CloseFileWindowSetFocusToEditor();
+                return (UIWindows.Win_File.isVisible, UIWindows.FocusWindow);
+            });
+            Assert.False(after.isVisible);
+            Assert.Equal(UIWindowsNames.Editor, after.FocusWindow);
+        }
+
+        [Fact]
         public void LoadRestoresASlotAndAnEmptySlotLeavesANewScene()
         {
             game.NewSceneInEditor();

@@ -1,3 +1,5 @@
+using System.Reflection;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace VelsaTix.Tests
@@ -24,6 +26,15 @@ namespace VelsaTix.Tests
 
             Assert.Equal(UIWindowsNames.Editor, game.FocusAfterStart);
             Assert.True(game.FrameAfterStart > game.FrameBeforeStart);
+
+            // The voxel effect is drawn with the camera's unit eye direction beside its position.
+            var eye = game.Run(() =>
+            {
+                Effect effect = (Effect)typeof(BlockWorldRenderer).GetField("RenderCubeEffect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Renderer.blockWorldRenderer);
+                return (Position: effect.Parameters["eyePosition"].GetValueVector3(), Direction: effect.Parameters["eyeDirection"].GetValueVector3());
+            });
+            Assert.NotEqual(eye.Position, eye.Direction);
+            Assert.Equal(1, eye.Direction.Length(), 3);
         }
     }
 }
