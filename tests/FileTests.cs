@@ -215,7 +215,9 @@ namespace VelsaTix.Tests
 
         /// <summary>
         /// Exit ends the program, so it runs in a pad host of its own, on a display of its own,
-        /// driven from the keyboard as a person would: Start, Start, down to Exit, A, A.
+        /// driven from the keyboard as a person would: Start, Start, down to Exit, A, A. The shared
+        /// game waits on its own thread meanwhile, so the two do not share the CPU, and each key is
+        /// held long enough for a slow frame to see it.
         /// </summary>
         [Fact]
         public void ExitConfirmedEndsTheProcessByItself()
@@ -224,7 +226,7 @@ namespace VelsaTix.Tests
             Directory.CreateDirectory(home);
             string script =
                 "dotnet GamePadHost.dll & game=$!; sleep 20; " +
-                "for k in Return Return Up Up Up Up Up Down Down Down Down z z; do xdotool keydown $k; sleep 0.2; xdotool keyup $k; sleep 0.3; done; " +
+                "for k in Return Return Up Up Up Up Up Down Down Down Down z z; do xdotool keydown $k; sleep 0.6; xdotool keyup $k; sleep 0.6; done; " +
                 "wait $game";
             ProcessStartInfo start = new ProcessStartInfo("xvfb-run");
             foreach (string argument in new[] { "-a", "-s", "-screen 0 1280x720x24", "sh", "-c", script })
@@ -235,7 +237,7 @@ namespace VelsaTix.Tests
             start.RedirectStandardError = true;
             using (Process host = Process.Start(start))
             {
-                bool ended = host.WaitForExit(90000);
+                bool ended = game.Run(() => host.WaitForExit(90000));
                 if (!ended)
                     host.Kill(true);
                 Assert.True(ended, "The game did not close after Exit was confirmed.");
